@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class GameCenterInit : MonoBehaviour {
+
+	void Awake ()
+	{
+	}
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+using System.Collections;
+
+public class RandomSound : MonoBehaviour {
+	public AudioSource snd;
+	public AudioClip[] sounds;
+
+	void Start(){
+		StartCoroutine ("Play");
+	}
+
+	IEnumerator Play(){
+		int len = sounds.Length;
+		int s = UnityEngine.Random.Range (0, len);
+		snd.clip = sounds [s];
+		yield return new WaitForSeconds (1f);
+		snd.Play ();
+	}
+}

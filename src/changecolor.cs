@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class changecolor : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class initiate : MonoBehaviour 
+{
+	public GameObject prefab;
+	void Awake(){
+		Instantiate (prefab);
+	}
+}
