@@ -87,7 +87,7 @@ public class MenuManager: MonoBehaviour {
 	void LoadPlayerData(){
 			if (!(giveall)) {
 				for (int i = 0; i < locationButtons.Length; i++) {
-					if (PlayerPrefs.HasKey ("LevelCurrent" + i + 1)) {
+					if (PlayerPrefs.HasKey ("LevelCurrent" + i)) {
 						playerInfo.LevelsCurrent [i] = PlayerPrefs.GetInt ("LevelCurrent" + i);
 					}
 					if (PlayerPrefs.HasKey ("LevelEnded" + i)) {
@@ -99,7 +99,7 @@ public class MenuManager: MonoBehaviour {
 			} else {
 				for(int i = 0; i< locationButtons.Length;i++)
 				{
-					if(PlayerPrefs.HasKey("LevelCurrent" + i + 1))
+					if(PlayerPrefs.HasKey("LevelCurrent" + i))
 					{
 						playerInfo.LevelsCurrent[i] = 20;
 					}

@@ -1,0 +1,82 @@
+// The start: builds the first scene ("menu"), then reads one command a line from standard input
+// until input ends or the game quits: click NAME, type NAME TEXT, axis NAME VALUE, wait SECONDS, show.
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityStandardAssets.CrossPlatformInput;
+
+public static class Program
+{
+    public static void Main()
+    {
+        Host.Reset();
+        Scenes.Register();
+        Host.Open("menu");
+        Host.Frame();
+        string line;
+        while (!Host.QuitAsked && (line = Console.ReadLine()) != null) Commands.Run(line);
+    }
+}
+
+public static class Commands
+{
+    public static void Run(string line)
+    {
+        string[] w = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+        if (w.Length == 0) return;
+        string arg = string.Join(" ", w.Skip(1));
+        switch (w[0])
+        {
+            case "click": Click(arg); break;
+            case "type" when w.Length == 3: Type(w[1], w[2]); break;
+            case "axis" when w.Length == 3: CrossPlatformInputManager.SetAxis(w[1], float.Parse(w[2], CultureInfo.InvariantCulture)); break;
+            case "wait": Host.Run(float.Parse(arg, CultureInfo.InvariantCulture)); break;
+            case "show": Console.Write(Show()); break;
+            default: Console.WriteLine("commands: click NAME | type NAME TEXT | axis NAME VALUE | wait SECONDS | show"); break;
+        }
+    }
+
+    /// <summary>Runs a frame, then presses the active button with that name, or whose label reads so.</summary>
+    public static void Click(string name)
+    {
+        Host.Frame();
+        Button b = Host.Active.Select(g => g.GetComponent<Button>())
+            .FirstOrDefault(x => x != null && x.enabled && (x.name == name || x.GetComponentInChildren<Text>()?.text == name));
+        if (b == null) { Console.WriteLine("no active button " + name); return; }
+        b.onClick.Invoke();
+    }
+
+    public static void Type(string name, string text)
+    {
+        Host.Frame();
+        InputField f = Host.Active.Where(g => g.name == name).Select(g => g.GetComponent<InputField>()).FirstOrDefault(x => x != null);
+        if (f == null) { Console.WriteLine("no active input field " + name); return; }
+        f.text = text;
+    }
+
+    /// <summary>The screen as text: each active UI object, indented, with its text.</summary>
+    public static string Show()
+    {
+        var s = new StringBuilder();
+        foreach (GameObject g in Host.Active.Where(g => g.transform.parent == null)) Show(g.transform, 0, s);
+        return s.ToString();
+    }
+
+    static void Show(Transform t, int depth, StringBuilder s)
+    {
+        if (!t.gameObject.activeSelf) return;
+        if (t is RectTransform)
+        {
+            Text text = t.GetComponent<Text>();
+            InputField field = t.GetComponent<InputField>();
+            s.Append(new string(' ', 2 * depth)).Append(t.name)
+                .Append(t.GetComponent<Button>() != null ? " [button]" : "")
+                .Append(text != null && text.enabled ? ": " + text.text : "")
+                .Append(field != null ? " = " + field.text : "").Append('\n');
+        }
+        for (int i = 0; i < t.childCount; i++) Show(t.GetChild(i), depth + 1, s);
+    }
+}
