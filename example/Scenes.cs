@@ -206,7 +206,9 @@ public static class Scenes
         launcher.bulletPrefab = grenade.gameObject;
         launcher.weaponGranade_force = 600f;
         launcher.weaponGranade_forceH = 20f;
-        wc.weapons = new[] { Gun("Pistol", wc.arm, 40, 12, 0.25f), Gun("Rifle", wc.arm, 30, 30, 0.1f),
+        Weapon pistol = Gun("Pistol", wc.arm, 40, 12, 0.25f);
+        pistol.bulletsInMag = 12;
+        wc.weapons = new[] { pistol, Gun("Rifle", wc.arm, 30, 30, 0.1f),
             Gun("Shotgun", wc.arm, 90, 6, 0.6f), Gun("FlareGun", wc.arm, 25, 50, 0.08f), launcher };
         wc.blood = Prefab<bloodDelete>("Blood").gameObject;
         Obj("GlobalFire", null);

@@ -77,7 +77,8 @@ namespace UnityEngine
             Time.deltaTime = FrameTime * Time.timeScale;
             Time.time += Time.deltaTime;
             Time.unscaledTime += FrameTime;
-            for (int n = later.Count; n > 0; n--) later.Dequeue()();
+            for (int n = later.Count; n > 0; n--)
+                try { later.Dequeue()(); } catch (Exception e) { Debug.LogError(e.ToString()); }
             foreach (Component c in Live().Where(c => !c.started))
                 if (Running(c)) { c.started = true; Call(c, "Start"); }
             if (Time.timeScale > 0)
