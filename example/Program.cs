@@ -28,12 +28,16 @@ public static class Commands
         string[] w = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
         if (w.Length == 0) return;
         string arg = string.Join(" ", w.Skip(1));
+        int cut = arg.LastIndexOf(' ');
+        float value;
         switch (w[0])
         {
             case "click": Click(arg); break;
             case "type" when w.Length == 3: Type(w[1], w[2]); break;
-            case "axis" when w.Length == 3: CrossPlatformInputManager.SetAxis(w[1], float.Parse(w[2], CultureInfo.InvariantCulture)); break;
-            case "wait": Host.Run(float.Parse(arg, CultureInfo.InvariantCulture)); break;
+            case "axis" when cut > 0 && float.TryParse(arg.Substring(cut + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out value):
+                CrossPlatformInputManager.SetAxis(arg.Substring(0, cut), value);
+                break;
+            case "wait" when float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out value): Host.Run(value); break;
             case "show": Console.Write(Show()); break;
             default: Console.WriteLine("commands: click NAME | type NAME TEXT | axis NAME VALUE | wait SECONDS | show"); break;
         }
