@@ -31,7 +31,6 @@ namespace PlayerIOClient
     public class RoomInfo
     {
         public string Id;
-        public string RoomType;
         public int OnlineUsers;
         public Dictionary<string, string> RoomData;
     }
@@ -53,7 +52,7 @@ namespace PlayerIOClient
         public void ListRooms(string roomType, Dictionary<string, string> searchCriteria, int resultLimit, int resultOffset, Callback<RoomInfo[]> successCallback)
         {
             RoomInfo[] list = PlayerIO.rooms.Where(r => r.Value.visible && r.Value.type == roomType)
-                .Select(r => new RoomInfo { Id = r.Key, RoomType = roomType, OnlineUsers = r.Value.users.Count, RoomData = new Dictionary<string, string>(r.Value.data) })
+                .Select(r => new RoomInfo { Id = r.Key, OnlineUsers = r.Value.users.Count, RoomData = new Dictionary<string, string>(r.Value.data) })
                 .ToArray();
             Host.Later(() => successCallback(list));
         }
@@ -126,7 +125,6 @@ namespace PlayerIOClient
         readonly object[] values;
         public string Type { get; }
         public Message(string type, params object[] values) { Type = type; this.values = values; }
-        public int Count { get { return values.Length; } }
         public int GetInt(uint index) { return System.Convert.ToInt32(values[index]); }
         public float GetFloat(uint index) { return System.Convert.ToSingle(values[index]); }
         public string GetString(uint index) { return (string)values[index]; }

@@ -16,7 +16,7 @@ namespace UnityEngine
         public static int frameCount { get; internal set; }
     }
 
-    public enum KeyCode { None, U }
+    public enum KeyCode { U }
 
     public struct Touch { public Vector2 position; }
 
@@ -66,16 +66,12 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public string name;
-        public int buildIndex;
-    }
+    public struct Scene { public int buildIndex; }
 
     public static class SceneManager
     {
         public static int sceneCountInBuildSettings { get { return Host.scenes.Count; } }
-        public static Scene GetActiveScene() { return new Scene { buildIndex = Host.sceneIndex, name = Host.sceneIndex < 0 ? "" : Host.scenes[Host.sceneIndex].name }; }
+        public static Scene GetActiveScene() { return new Scene { buildIndex = Host.sceneIndex }; }
         public static void LoadScene(string name) { Host.RequestScene(name); }
         public static void LoadScene(int index)
         {
