@@ -166,10 +166,11 @@ public static class Scenes
         return w;
     }
 
-    static T Prefab<T>(string name, float lifetime = 0) where T : Component
+    /// <summary>A prefab with the component; bloodDelete removes each copy three seconds after it starts.</summary>
+    static T Prefab<T>(string name, bool removedAfterThreeSeconds = false) where T : Component
     {
         GameObject g = Host.Prefab(name);
-        if (lifetime > 0) g.AddComponent<bloodDelete>();
+        if (removedAfterThreeSeconds) g.AddComponent<bloodDelete>();
         return g.AddComponent<T>();
     }
 
@@ -195,8 +196,8 @@ public static class Scenes
         Collider gc0 = grenade.gameObject.AddComponent<Collider>();
         gc0.radius = 0.3f;
         gc0.isTrigger = true;
-        grenade.postEffect = Prefab<Transform>("Explosion", 3).gameObject;
-        grenade.explSnd = Prefab<AudioSource>("ExplosionSound", 3).gameObject;
+        grenade.postEffect = Prefab<Transform>("Explosion", true).gameObject;
+        grenade.explSnd = Prefab<AudioSource>("ExplosionSound", true).gameObject;
         grenade.delay = 3f;
         grenade.radius = 6f;
         grenade.energy = 30f;
@@ -338,8 +339,8 @@ public static class Scenes
         bc.weapons = bwc;
         bc.weaponsMesh = bwc.weapons.Select(w => w.weaponObject).ToArray();
         bc.animator = bot.AddComponent<Animator>();
-        bc.BotRagDoll = Prefab<Rigidbody>("Ragdoll", 3).gameObject;
-        RandomSound deathSound = Prefab<RandomSound>("BotDeathSound", 3);
+        bc.BotRagDoll = Prefab<Rigidbody>("Ragdoll", true).gameObject;
+        RandomSound deathSound = Prefab<RandomSound>("BotDeathSound", true);
         deathSound.snd = deathSound.gameObject.AddComponent<AudioSource>();
         deathSound.sounds = new[] { new AudioClip("death1"), new AudioClip("death2") };
         bc.sndDeath = deathSound.gameObject;
