@@ -36,6 +36,8 @@ public static class Commands
             case "type" when w.Length == 3: Type(w[1], w[2]); break;
             case "axis" when cut > 0 && float.TryParse(arg.Substring(cut + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out value):
                 CrossPlatformInputManager.SetAxis(arg.Substring(0, cut), value);
+                // "Mouse X" is the look pad: touching it marks the deathmatch player active, releasing it not.
+                if (arg.Substring(0, cut) == "Mouse X") UnityEngine.Object.FindObjectOfType<PlayerIOController>()?.SetActive(value != 0);
                 break;
             case "wait" when float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out value): Host.Run(value); break;
             case "show": Console.Write(Show()); break;

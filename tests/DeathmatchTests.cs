@@ -67,6 +67,16 @@ public class DeathmatchTests : GameTest
         Click("Weapon2");
         Host.Run(0.5f);
         Assert.Equal(1, Got("pos").Single().GetInt(5));
+        Host.Run(0.5f);
+        bobGot.Clear();
+        Commands.Run("axis Mouse X 1");
+        Host.Run(1f);
+        Commands.Run("axis Mouse X 0");
+        Assert.True(Got("pos").Last().GetFloat(4) > 45);
+        Host.Run(0.5f);
+        bobGot.Clear();
+        Host.Run(1f);
+        Assert.Empty(Got("pos"));
     }
 
     [Fact]

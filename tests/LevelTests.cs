@@ -303,6 +303,21 @@ public class LevelTests : GameTest
     }
 
     [Fact]
+    public void G16_UiEventsHideHudAndPutWeaponsAway()
+    {
+        StartLevel(1);
+        Play();
+        PC.HideGameGUI();
+        Fps.GetComponent<WeaponController>().ChangeWeaponToZERO();
+        Assert.False(Shown("Game"));
+        Assert.DoesNotContain(Guns, w => w.weaponObject.activeSelf);
+        Host.Run(3.1f);
+        Player bot = Bots.Single().GetComponent<Player>();
+        Until(() => bot.health < 100, 2f, aim: true);
+        Assert.Equal(100, bot.health);
+    }
+
+    [Fact]
     public void G15_LeaveReplayQuit()
     {
         StartLevel(1);
