@@ -1,5 +1,6 @@
 // The start: builds the first scene ("menu"), then reads one command a line from standard input
 // until input ends or the game quits: click NAME, type NAME TEXT, axis NAME VALUE, wait SECONDS, show.
+// PlayerPrefs are read from their file at the start and written to it at the end.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -13,11 +14,13 @@ public static class Program
     public static void Main()
     {
         Host.Reset();
+        Host.KeepPrefs();
         Scenes.Register();
         Host.Open("menu");
         Host.Frame();
         string line;
         while (!Host.QuitAsked && (line = Console.ReadLine()) != null) Commands.Run(line);
+        PlayerPrefs.Save();
     }
 }
 
@@ -63,11 +66,23 @@ public static class Commands
         f.text = text;
     }
 
-    /// <summary>The screen as text: each active UI object, indented, with its text.</summary>
+    /// <summary>The screen as text: each active UI object, indented, with its text and image; in a level, what is around.</summary>
     public static string Show()
     {
         var s = new StringBuilder();
         foreach (GameObject g in Host.Active.Where(g => g.transform.parent == null)) Show(g.transform, 0, s);
+        GameObject me = GameObject.Find("FPSController");
+        if (me == null) return s.ToString();
+        // In a level, the stand-in for the view: what the player could see or hit, nearest first.
+        Transform eye = me.transform;
+        foreach (GameObject g in Host.Active.Where(g => g != me && g.GetComponent<Collider>()?.enabled == true)
+            .OrderBy(g => Vector3.Distance(g.transform.position, eye.position)))
+        {
+            Vector3 to = Quaternion.Inverse(eye.rotation) * (g.transform.position - eye.position);
+            double bearing = Math.Round(Math.Atan2(to.x, to.z) * Mathf.Rad2Deg);
+            s.Append(g.name).Append(": ").Append(Vector3.Distance(g.transform.position, eye.position).ToString("0.0", CultureInfo.InvariantCulture))
+                .Append(" m, ").Append(bearing == 0 ? "ahead" : Math.Abs(bearing) + "° " + (bearing > 0 ? "right" : "left")).Append('\n');
+        }
         return s.ToString();
     }
 
@@ -78,8 +93,12 @@ public static class Commands
         {
             Text text = t.GetComponent<Text>();
             InputField field = t.GetComponent<InputField>();
+            Image image = t.GetComponent<Image>();
+            bool drawn = image != null && image.enabled;
             s.Append(new string(' ', 2 * depth)).Append(t.name)
                 .Append(t.GetComponent<Button>() != null ? " [button]" : "")
+                .Append(drawn && image.sprite != null ? " (" + image.sprite.name + ")" : "")
+                .Append(drawn && image.fillAmount < 1 ? " " + Math.Round(image.fillAmount * 100) + "% full" : "")
                 .Append(text != null && text.enabled ? ": " + text.text : "")
                 .Append(field != null ? " = " + field.text : "").Append('\n');
         }

@@ -101,7 +101,7 @@ public static class Scenes
             int loc = i;
             menu.locationButtons[i] = Btn("Location" + (i + 1), locations.transform, () => menu.SelectLocation(loc)).gameObject;
             menu.CloseImage[i] = Ui("Lock" + (i + 1), menu.locationButtons[i].transform);
-            menu.CloseImage[i].AddComponent<Image>();
+            menu.CloseImage[i].AddComponent<Image>().sprite = new Sprite("lock");
             menu.Buybtn[i] = Btn("Buy" + (i + 1), locations.transform, () => menu.buyloc(loc)).gameObject;
             Label("Price", menu.Buybtn[i].transform, menu.spent[i].ToString());
         }

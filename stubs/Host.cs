@@ -58,6 +58,7 @@ namespace UnityEngine
             prefabs = null;
             QuitAsked = false;
             PlayerPrefs.prefs.Clear();
+            PlayerPrefs.file = null;
             Time.timeScale = 1; Time.time = Time.unscaledTime = 0; Time.frameCount = 0;
             Input.touches = new Touch[0]; Input.down.Clear();
             CrossPlatformInputManager.axes.Clear();
@@ -68,6 +69,14 @@ namespace UnityEngine
             Application.bundleIdentifier = "com.defaultcompany.shooter";
             Screen.width = 1280;
             Screen.height = 720;
+        }
+
+        /// <summary>Keeps PlayerPrefs in a file under the user's config folder, by company and product: reads it now, PlayerPrefs.Save writes it.</summary>
+        public static void KeepPrefs()
+        {
+            PlayerPrefs.file = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData),
+                Application.companyName, Application.productName, "prefs.json");
+            PlayerPrefs.Load();
         }
 
         public static void Frame()

@@ -1,8 +1,9 @@
-// Stand-in for Unity's services: Time, Input, Screen, Application, Debug, PlayerPrefs (in memory for
-// the process) and SceneManager. Debug lines and what Application is asked print to standard output.
+// Stand-in for Unity's services: Time, Input, Screen, Application, Debug, PlayerPrefs (in memory, or
+// kept in a file) and SceneManager. Debug lines and what Application is asked print to standard output.
 using System;
 using System.Collections.Generic;
-using System.Linq;
+using System.IO;
+using System.Text.Json;
 
 namespace UnityEngine
 {
@@ -60,7 +61,21 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { prefs[key] = value; }
         public static string GetString(string key, string defaultValue = "") { return prefs.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
         public static void SetString(string key, string value) { prefs[key] = value; }
-        public static void Save() { }
+        /// <summary>The file that keeps prefs between runs, as the engine's does; null (the tests) keeps them in memory alone.</summary>
+        internal static string file;
+        public static void Save()
+        {
+            if (file == null) return;
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllText(file, JsonSerializer.Serialize(prefs));
+        }
+        internal static void Load()
+        {
+            prefs.Clear();
+            if (!File.Exists(file)) return;
+            foreach (var p in JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(file)))
+                prefs[p.Key] = p.Value.ValueKind == JsonValueKind.Number ? p.Value.GetInt32() : (object)p.Value.GetString();
+        }
     }
 }
 
