@@ -126,14 +126,14 @@ public class GameManager : MonoBehaviour
 	
 	void LoadPlayerData () //Получаем данные, хранящиеся в PlayerPrefs
 	{
-		if (PlayerPrefs.HasKey ("LevelCurrent"))
+		if (PlayerPrefs.HasKey ("LevelCurrent" + PlayerPrefs.GetInt ("Location")))
 		{
-			playerInfo.LevelCurrent = PlayerPrefs.GetInt ("LevelCurrent");
+			playerInfo.LevelCurrent = PlayerPrefs.GetInt ("LevelCurrent" + PlayerPrefs.GetInt ("Location"));
 		}
 		
-		if (PlayerPrefs.HasKey ("LevelEnded"))
+		if (PlayerPrefs.HasKey ("LevelEnded" + PlayerPrefs.GetInt ("Location")))
 		{
-			playerInfo.LevelEnded = PlayerPrefs.GetInt ("LevelEnded");
+			playerInfo.LevelEnded = PlayerPrefs.GetInt ("LevelEnded" + PlayerPrefs.GetInt ("Location"));
 		}
 		
 		if (PlayerPrefs.HasKey ("Score"))
@@ -144,8 +144,8 @@ public class GameManager : MonoBehaviour
 
 	void SavePlayerData () //Сохрание данных в PlayerPrefs
 	{
-		PlayerPrefs.SetInt ("LevelCurrent", playerInfo.LevelCurrent);
-		PlayerPrefs.SetInt ("LevelEnded", playerInfo.LevelEnded);
+		PlayerPrefs.SetInt ("LevelCurrent" + PlayerPrefs.GetInt ("Location"), playerInfo.LevelCurrent);
+		PlayerPrefs.SetInt ("LevelEnded" + PlayerPrefs.GetInt ("Location"), playerInfo.LevelEnded);
 		PlayerPrefs.SetInt ("Score", playerInfo.Score);
 		PlayerPrefs.Save ();
 	}
@@ -153,7 +153,7 @@ public class GameManager : MonoBehaviour
 	int GetLevelStar()//Получить кол-во звезд на уровне
 	{
 		int num = 0;
-		string key = "lvl"+playerInfo.LevelCurrent.ToString ();
+		string key = "lvl"+PlayerPrefs.GetInt ("Location")+"_"+playerInfo.LevelCurrent.ToString ();
 		if (PlayerPrefs.HasKey (key))
 		{
 			num = PlayerPrefs.GetInt (key);
@@ -164,7 +164,7 @@ public class GameManager : MonoBehaviour
 	void SetLevelStar (int stars)//Запись кол-ва звезд на уровне
 	{
 		int num = 0;
-		string key = "lvl"+playerInfo.LevelCurrent.ToString ();
+		string key = "lvl"+PlayerPrefs.GetInt ("Location")+"_"+playerInfo.LevelCurrent.ToString ();
 		if (PlayerPrefs.HasKey (key))
 		{
 			num = PlayerPrefs.GetInt (key);

@@ -47,8 +47,8 @@ public class MultiPlayerMenuManager : MonoBehaviour {
 	}
 	
 	public void ConnectToTheServer(){
-		PlayerPrefs.SetString ("PlayerNick", PlayerID.text);
 		if (PlayerID.text != string.Empty) {
+			PlayerPrefs.SetString ("PlayerNick", PlayerID.text);
 			PanelNickCreation.SetActive(false);
 						PlayerIO.Connect (
 			                             "YOUR_PLAYERIO_GAME_ID",						//Game id (Get your own at playerio.com. 1: Create user, 2:Copy game id)

@@ -208,7 +208,7 @@ public class PlayerController : MonoBehaviour {
 				timer_Ammo = 4.0f;
 			}
 		} else {
-			timer_Ammo -= Time.deltaTime;
+			timer_Ammo -= Time.deltaTime * 20; //called every 20th frame
 		}
 
 		weapontxt.text = wc.weapons [wc.currentWeaponId].bulletsInMag.ToString () + "/"

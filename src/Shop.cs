@@ -48,7 +48,7 @@ public class Shop : MonoBehaviour {
 
 		WeaponController wc = GameObject.Find("FPSController").GetComponent<WeaponController>();
 		for (int i = 0; i < wc.weapons.Length; i++) {
-			if (wc.weapons[i].bulletsInMag == 0 && wc.weapons[i]) {
+			if (wc.weapons[i] && wc.weapons[i].bulletsInMag == 0) {
 				wc.weapons[i].WeaponRechargeNow();
 			}
 		}

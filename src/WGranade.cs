@@ -38,6 +38,7 @@ public class WGranade : MonoBehaviour {
 
 	void OnTriggerEnter(Collider coll){
 		if (isBullet) {
+			isBullet = false;
 			Explossion ();
 		}
 	}

@@ -16,9 +16,9 @@ public class characteranimator : MonoBehaviour
 	void Update()
 	{
 		i--;
-		if (M_Character.velocity.magnitude > 0) {
+		if (M_Character.velocity.magnitude > 0 && Vector3.Dot (M_Character.velocity, transform.forward) >= 0) {
 			animator.Play("Run");
-		} else if (M_Character.velocity.magnitude < 0) {
+		} else if (Vector3.Dot (M_Character.velocity, transform.forward) < 0) {
 			animator.Play("Walking_back");
 		}
 	}

@@ -74,7 +74,7 @@ namespace UnityEngine
         /// <summary>Keeps PlayerPrefs in a file under the user's config folder, by company and product: reads it now, PlayerPrefs.Save writes it.</summary>
         public static void KeepPrefs()
         {
-            PlayerPrefs.file = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData),
+            PlayerPrefs.file = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.DoNotVerify),
                 Application.companyName, Application.productName, "prefs.json");
             PlayerPrefs.Load();
         }

@@ -25,7 +25,7 @@ public class ComponentTests : GameTest
     public void C1_GameManager()
     {
         Open("menu");
-        PlayerPrefs.SetInt("LevelCurrent", 3);
+        PlayerPrefs.SetInt("LevelCurrent0", 3);
         GameObject g = Make("GameManager", typeof(GameManager));
         GameManager gm = g.GetComponent<GameManager>();
         gm.screenGame = new GameObject("Game");
@@ -42,7 +42,7 @@ public class ComponentTests : GameTest
         gm.playerInfo.Star = 5;
         gm.Win();
         Assert.True(gm.screenWin.activeSelf && !gm.screenGame.activeSelf);
-        Assert.Equal(3, PlayerPrefs.GetInt("lvl3"));
+        Assert.Equal(3, PlayerPrefs.GetInt("lvl0_3"));
         Assert.Equal("s3", gm.screenWin.GetComponentInChildren<Image>().sprite.name);
         gm.Lose();
         Assert.True(gm.screenLose.activeSelf);
@@ -51,10 +51,13 @@ public class ComponentTests : GameTest
         Assert.Contains("Error: Scene 'game' couldn't be loaded", Out.ToString());
         Assert.Equal(1, Time.timeScale);
         gm.LoadMenulLevel();
-        Assert.Equal((1, 3), (PlayerPrefs.GetInt("param_level"), PlayerPrefs.GetInt("LevelCurrent")));
+        Assert.Equal(1, PlayerPrefs.GetInt("param_level"));
         Host.Frame();
         Assert.False(g);
         Assert.True(Shown("MainMenu"));
+        // the menu sees the level won, with its stars, in the location the level was started in
+        Click("Play", "Location1");
+        Assert.Equal(("stars3", "stars0"), (Find("Level3").transform.Find("Image").GetComponent<Image>().sprite.name, Find("Level4").transform.Find("Image").GetComponent<Image>().sprite.name));
     }
 
     [Fact]

@@ -64,6 +64,7 @@ public class LevelTests : GameTest
         Click("Buy2");
         Assert.True(Shown("NoMoney"));
         Assert.Equal(50, PC.money);
+        Fps.GetComponent<WeaponController>().weapons = Guns.Append(null).ToArray(); // a slot left empty
         Click("CloseNoMoney", "CloseShop");
         Assert.Equal((1, 50), (PlayerPrefs.GetInt("w2"), PlayerPrefs.GetInt("Score")));
         Assert.True(Shown("Tutor"));
