@@ -57,7 +57,7 @@ public class ComponentTests : GameTest
         Assert.True(Shown("MainMenu"));
         // the menu sees the level won, with its stars, in the location the level was started in
         Click("Play", "Location1");
-        Assert.Equal(("stars3", "stars0"), (Find("Level3").transform.Find("Image").GetComponent<Image>().sprite.name, Find("Level4").transform.Find("Image").GetComponent<Image>().sprite.name));
+        Assert.Equal(("stars3", "stars0"), (Stars(3), Stars(4)));
     }
 
     [Fact]

@@ -25,4 +25,6 @@ public abstract class GameTest
     protected static T Get<T>(string name) { return Find(name).GetComponent<T>(); }
     protected static string TextOf(string name) { return Get<Text>(name).text; }
     protected static bool Shown(string name) { return Find(name) != null; }
+    /// <summary>The star image a menu level button shows.</summary>
+    protected static string Stars(int level) { return Find("Level" + level).transform.Find("Image").GetComponent<Image>().sprite.name; }
 }

@@ -7,8 +7,6 @@ using Xunit;
 
 public class MenuTests : GameTest
 {
-    static string Stars(int level) { return Find("Level" + level).transform.Find("Image").GetComponent<Image>().sprite.name; }
-
     [Fact]
     public void M1_MoneyShown()
     {
