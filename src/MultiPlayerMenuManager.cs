@@ -88,7 +88,7 @@ public class MultiPlayerMenuManager : MonoBehaviour {
 							//В цикле по количеству комнат, создаем объекты и обновляем GUI комнат
 						for(int i = 0; i < rinfo.Length; i++){
 								//Создаем объекты из префаба комнаты
-							GameObject go = Instantiate(Room) as GameObject;
+							GameObject go = Instantiate(Room);
 							go.transform.SetParent(RoomContainer);
 							//Передаем имя комнаты в текст GUI
 							go.transform.GetChild(0).GetComponent<Text>().text = rinfo[i].Id;
@@ -106,7 +106,7 @@ public class MultiPlayerMenuManager : MonoBehaviour {
 	
 	//Создание комнаты, передача имени
 	void CreationRoom(){
-		GameObject go = Instantiate(Room) as GameObject;
+		GameObject go = Instantiate(Room);
 		go.transform.SetParent(RoomContainer);
 		go.transform.GetChild(0).GetComponent<Text>().text = RoomID.text;
 		go.transform.GetChild(1).GetComponent<Text>().text = "0 / 8";

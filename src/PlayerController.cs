@@ -380,7 +380,7 @@ public class PlayerController : MonoBehaviour {
 		//Done Level
 		int loca = PlayerPrefs.GetInt("Location");
 		int locausar = PlayerPrefs.GetInt("LevelEnded"+loca);
-		int levelnow = PlayerPrefs.GetInt("LevelCurrent"+loca);;
+		int levelnow = PlayerPrefs.GetInt("LevelCurrent"+loca);
 		if(levelnow > locausar){
 			PlayerPrefs.SetInt("LevelEnded"+loca, locausar+1);
 		}
@@ -389,7 +389,7 @@ public class PlayerController : MonoBehaviour {
 		PlayerPrefs.SetInt("Score", money);
 
 		//Звездочка
-		float hpc = (float)player.health / (float)player.maxHealth;
+		float hpc = (float)player.health / player.maxHealth;
 		int star = 1;
 		if (hpc > 0.7f)
 			star = 3;

@@ -301,7 +301,7 @@ public class Weapon : MonoBehaviour
 		}else if(weaponType == 2)
 		{
 			Debug.Log("granade");
-			GameObject bullet = (GameObject)Instantiate(bulletPrefab, transform.position + transform.forward * 1.0f, transform.rotation);
+			GameObject bullet = Instantiate(bulletPrefab, transform.position + transform.forward * 1.0f, transform.rotation);
 			bullet.GetComponent<Rigidbody>().AddForce(transform.forward * weaponGranade_force + new Vector3(0, 0.5f, 0) * weaponGranade_forceH);
 			bullet.tag = "PlayerBullet";
 			
