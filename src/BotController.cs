@@ -106,10 +106,9 @@ public class BotController : MonoBehaviour
 
                         RaycastHit hit;
 
-                        // The ray only tests layer 8, the same layer that playerlayer names. The
-                        // bot switches to shooting only if the first hit on that layer is tagged
-                        // Player.
-                        int layerMask = 1 << 8;
+                        // The ray only tests the player's layer. The bot switches to shooting only
+                        // if the first hit on that layer is tagged Player.
+                        int layerMask = playerlayer;
 
                         Vector3 dir = player.position - transform.position;
                         dir.Normalize();
