@@ -49,8 +49,8 @@ public class BotAdder : MonoBehaviour
         {
             // The offset falls in a square of side 2 * radius on the ground plane. For example,
             // radius 10 gives x and z each between -10 and 10, with no height change.
-            Vector3 randomPonit = new Vector3(Random.Range(-radius, radius), 0, Random.Range(-radius, radius));
-            Instantiate(bot, transform.position+randomPonit, Quaternion.Euler(new Vector3(0, Random.Range(0, 360), 0)));
+            Vector3 randomPoint = new Vector3(Random.Range(-radius, radius), 0, Random.Range(-radius, radius));
+            Instantiate(bot, transform.position+randomPoint, Quaternion.Euler(new Vector3(0, Random.Range(0, 360), 0)));
         }
     }
 }

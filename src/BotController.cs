@@ -44,7 +44,7 @@ public class BotController : MonoBehaviour
 
     public SkinnedMeshRenderer meshObj;
 
-    int a;
+    int weaponIndex;
 
     GameController gm;
 
@@ -62,9 +62,9 @@ public class BotController : MonoBehaviour
 
         p_dv = Vector3.zero;
 
-        // The integer Range excludes its maximum, so a is 0 to 3. It selects both the shown weapon
+        // The integer Range excludes its maximum, so weaponIndex is 0 to 3. It selects both the shown weapon
         // mesh and the weapon used, so weaponsMesh needs four entries.
-        a = Random.Range(0, 4);
+        weaponIndex = Random.Range(0, 4);
     }
 
     void Update()
@@ -75,7 +75,7 @@ public class BotController : MonoBehaviour
             {
                 // Rerolled every frame, giving a speed of 5 or 6.
                 agent.speed = Random.Range(5, 7);
-                weaponsMesh[a].SetActive(true);
+                weaponsMesh[weaponIndex].SetActive(true);
                 animator.Play("Run");
 
                 if (!agent.isActiveAndEnabled)
@@ -151,7 +151,7 @@ public class BotController : MonoBehaviour
                         weapons.Fire();
                         weapons.ArtTo(player.position + new Vector3(Random.Range(-0.5f, 0.5f), Random.Range(-0.5f, 0.5f), Random.Range(-0.5f, 0.5f)));
 
-                        weapons.ChangeWeaponTo(a);
+                        weapons.ChangeWeaponTo(weaponIndex);
 
                         if (weapons.currentWeaponId == 0)
                         {

@@ -152,23 +152,23 @@ public class GameManager : MonoBehaviour
 
 	int GetLevelStar()//Получить кол-во звезд на уровне
 	{
-		int num = 0;
+		int stars = 0;
 		string key = "lvl"+PlayerPrefs.GetInt ("Location")+"_"+playerInfo.LevelCurrent.ToString ();
 		if (PlayerPrefs.HasKey (key))
 		{
-			num = PlayerPrefs.GetInt (key);
+			stars = PlayerPrefs.GetInt (key);
 		}
-		return num;
+		return stars;
 	}
 
 	void SetLevelStar (int stars)//Запись кол-ва звезд на уровне
 	{
-		int num = 0;
+		int savedStars = 0;
 		string key = "lvl"+PlayerPrefs.GetInt ("Location")+"_"+playerInfo.LevelCurrent.ToString ();
 		if (PlayerPrefs.HasKey (key))
 		{
-			num = PlayerPrefs.GetInt (key);
-			if (num < stars)
+			savedStars = PlayerPrefs.GetInt (key);
+			if (savedStars < stars)
 			{
 				PlayerPrefs.SetInt (key, stars);
 				Debug.Log ("saved stars: ");

@@ -40,7 +40,7 @@ public class MultiPlayerController : MonoBehaviour {
 
 	
 	
-	public void SetDate(Vector3 pos, Vector3 rot,int weaponID,bool isFire){
+	public void SetData(Vector3 pos, Vector3 rot,int weaponID,bool isFire){
 		if(WC){
 			WC.SetFire (isFire);
 		}

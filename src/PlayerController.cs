@@ -378,11 +378,11 @@ public class PlayerController : MonoBehaviour {
 		Time.timeScale = 0;
 
 		//Done Level
-		int loca = PlayerPrefs.GetInt("Location");
-		int locausar = PlayerPrefs.GetInt("LevelEnded"+loca);
-		int levelnow = PlayerPrefs.GetInt("LevelCurrent"+loca);
-		if(levelnow > locausar){
-			PlayerPrefs.SetInt("LevelEnded"+loca, locausar+1);
+		int location = PlayerPrefs.GetInt("Location");
+		int levelEnded = PlayerPrefs.GetInt("LevelEnded"+location);
+		int levelCurrent = PlayerPrefs.GetInt("LevelCurrent"+location);
+		if(levelCurrent > levelEnded){
+			PlayerPrefs.SetInt("LevelEnded"+location, levelEnded+1);
 		}
 
 		//Сохраняем деньги
@@ -398,7 +398,7 @@ public class PlayerController : MonoBehaviour {
 		else
 			star = 1;
 
-		string namestar = "lvl" + loca + "_" + levelnow.ToString();
+		string namestar = "lvl" + location + "_" + levelCurrent.ToString();
 		PlayerPrefs.SetInt(namestar, star);
 
 		SendMessage ("StopController");

@@ -136,7 +136,7 @@ public class PlayerIOController : MonoBehaviour {
 			case "pos":
 				if (m.GetString(0) != PlayerID) {
 					if (mpController.ContainsKey (m.GetString (0))) {
-						mpController [m.GetString (0)].SetDate (
+						mpController [m.GetString (0)].SetData (
 							new Vector3 (m.GetFloat (1), m.GetFloat (2), m.GetFloat (3)),
 							new Vector3 (0, m.GetFloat (4), 0), m.GetInt (5), m.GetBoolean (6));
 					} else {
@@ -144,7 +144,7 @@ public class PlayerIOController : MonoBehaviour {
 							Quaternion.Euler (0, m.GetFloat (4), 0));
 						mpController.Add (m.GetString (0), eplayer.GetComponent<MultiPlayerController> ());
 						mpController [m.GetString (0)].PlayerID = m.GetString (0);
-						mpController [m.GetString (0)].SetDate (
+						mpController [m.GetString (0)].SetData (
 							new Vector3 (m.GetFloat (1), m.GetFloat (2), m.GetFloat (3)),
 							new Vector3 (0, m.GetFloat (4), 0), m.GetInt (5), m.GetBoolean (6));
 					}

@@ -23,13 +23,13 @@ public class WGranade : MonoBehaviour {
 	void Explossion(){
 		Instantiate (postEffect, transform.position, Quaternion.Euler(Vector3.zero));
 		Instantiate (explSnd, transform.position, Quaternion.Euler(Vector3.zero));
-		GameObject[] Players = GameObject.FindGameObjectsWithTag("bot");
-		foreach (GameObject plym in Players) {
-			float f = Vector3.Distance (transform.position, plym.transform.position);
+		GameObject[] bots = GameObject.FindGameObjectsWithTag("bot");
+		foreach (GameObject bot in bots) {
+			float f = Vector3.Distance (transform.position, bot.transform.position);
 			if (f < radius) {
 				int dam = (int)((radius - f) * energy);
-				plym.GetComponent<Player> ().health -= dam;
-				if(!byPlayer && plym.GetComponent<Player>().health <= 0)
+				bot.GetComponent<Player> ().health -= dam;
+				if(!byPlayer && bot.GetComponent<Player>().health <= 0)
 					GameObject.Find("FPSController").GetComponent<PlayerController>().mission_Kills--;
 			}
 		}
