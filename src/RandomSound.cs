@@ -10,8 +10,7 @@ public class RandomSound : MonoBehaviour {
 	}
 
 	IEnumerator Play(){
-		int len = sounds.Length;
-		int s = UnityEngine.Random.Range (0, len);
+		int s = UnityEngine.Random.Range (0, sounds.Length);
 		snd.clip = sounds [s];
 		yield return new WaitForSeconds (1f);
 		snd.Play ();

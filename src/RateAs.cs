@@ -36,8 +36,7 @@ public class RateAs : MonoBehaviour
     /// </summary>
     private string GetEmail()
     {
-        string s = string.Empty;
-        s = Application.companyName;
+        string s = Application.companyName;
         s = s.ToLower().Replace(" ", string.Empty).Trim();
         switch (s)
         {
