@@ -193,9 +193,9 @@ public static class Scenes
 
         WGranade grenade = Prefab<WGranade>("Grenade");
         grenade.gameObject.AddComponent<Rigidbody>();
-        Collider gc0 = grenade.gameObject.AddComponent<Collider>();
-        gc0.radius = 0.3f;
-        gc0.isTrigger = true;
+        Collider grenadeCollider = grenade.gameObject.AddComponent<Collider>();
+        grenadeCollider.radius = 0.3f;
+        grenadeCollider.isTrigger = true;
         grenade.postEffect = Prefab<Transform>("Explosion", true).gameObject;
         grenade.explSnd = Prefab<AudioSource>("ExplosionSound", true).gameObject;
         grenade.delay = 3f;
