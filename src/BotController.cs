@@ -62,8 +62,8 @@ public class BotController : MonoBehaviour
 
         p_dv = Vector3.zero;
 
-        // The integer Range excludes its maximum, so weaponIndex is 0 to 3. It selects both the shown weapon
-        // mesh and the weapon used, so weaponsMesh needs four entries.
+        // The integer Range excludes its maximum, so weaponIndex is 0 to 3. It selects both the shown
+        // weapon mesh and the weapon used, so weaponsMesh needs four entries.
         weaponIndex = Random.Range(0, 4);
     }
 
